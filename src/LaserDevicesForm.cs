@@ -263,12 +263,11 @@ namespace velriBex
             // designer images and gains the loaded ones.
             lvDevices.LargeImageList.Images.Clear();
 
-            // Only a document whose first node is the SYTETO element is read. A file that begins
-            // with an XML declaration or a comment has that node as FirstChild and is ignored.
-            if (doc.FirstChild.Name == "SYTETO")
+            // Only a document whose root element is the SYTETO element is read.
+            if (doc.DocumentElement.Name == "SYTETO")
             {
 
-                XmlNode syteto = doc.FirstChild;
+                XmlNode syteto = doc.DocumentElement;
 
                 foreach (XmlNode node in syteto.ChildNodes)
                 {
@@ -578,7 +577,7 @@ namespace velriBex
                                 string line = row.Text;
                                 foreach (ListViewItem.ListViewSubItem item in row.SubItems)
                                 {
-                                    if (item.Name == row.Name)
+                                    if (item == row.SubItems[0])
                                         continue;
                                     line = line + ";" + item.Text;
                                 }
@@ -617,7 +616,7 @@ namespace velriBex
                                 {
                                     line = line + "\t" + "'" + lv.Items[row_cnt].SubItems[col_cnt].Text.ToString();
                                 }
-                                outStream.WriteLine(line);
+                                outStream.Write(line);
                             }
                             outStream.Close();
                             break;
@@ -811,6 +810,7 @@ namespace velriBex
                 return;
             }
             this.btSearch.Text = this.resources.SEARCH;
+            this.lvDevices.CheckBoxes = true;
             this.statusLabel.Text = "";
             this.statusBar.Visible = false;
 
@@ -1008,10 +1008,9 @@ namespace velriBex
                     }
                 }
                 int count = System.Convert.ToInt32(sytetoBTASettings.Settings.Base.Base["protocol_lines_max"].Value);
-                // The loop runs while the row count reaches the limit, so the grid keeps at most
-                // protocol_lines_max − 1 rows and drops the oldest at the bottom. Example: a limit
-                // of 100 keeps 99 rows. protocolDataItems itself is not trimmed.
-                while (count <= this.lvProtocolData.Items.Count)
+                // The grid keeps at most protocol_lines_max rows and drops the oldest at the
+                // bottom. protocolDataItems itself is not trimmed.
+                while (count < this.lvProtocolData.Items.Count)
                 {
                     this.lvProtocolData.Items.RemoveAt(this.lvProtocolData.Items.Count - 1);
                 }
@@ -1039,8 +1038,8 @@ namespace velriBex
                 lvitem.SubItems["device"].Text = port;
                 lvitem.SubItems["message"].Text = message;
                 int count = System.Convert.ToInt32(sytetoBTASettings.Settings.Base.Base["protocol_lines_max"].Value);
-                // Same limit as the data grid: at most protocol_lines_max − 1 messages are kept.
-                while (count <= this.lvProtocolMessage.Items.Count)
+                // Same limit as the data grid: at most protocol_lines_max messages are kept.
+                while (count < this.lvProtocolMessage.Items.Count)
                 {
                     this.lvProtocolMessage.Items.RemoveAt(this.lvProtocolMessage.Items.Count - 1);
                 }
@@ -1067,7 +1066,10 @@ namespace velriBex
             // The row is logged before the value is parsed, so a reading whose device_value fails
             // to parse still appears in the grid.
             this.AddProtocolDataItem(e.Param);
-            this.LaserValueReceived(getCmValue(e.Param));
+            if (this.LaserValueReceived != null)
+            {
+                this.LaserValueReceived(getCmValue(e.Param));
+            }
         }
         private void OnKeyPressed(object sender, KeyPressedEventArgs e)
         {
@@ -1078,7 +1080,10 @@ namespace velriBex
                 return;
             }
 
-            this.LaserKeyPressed(e.KeyCode, e.PortName);
+            if (this.LaserKeyPressed != null)
+            {
+                this.LaserKeyPressed(e.KeyCode, e.PortName);
+            }
         }
         private double getCmValue(Dictionary<string, string> data)
         {
@@ -1153,6 +1158,8 @@ namespace velriBex
             this.devItf.onDiscover += new DiscoverEventHandler(OnDiscover);
             this.devItf.onIdentification += new DiscoverEventHandler(OnIdentification);
             this.devItf.onMonitor += new MonitorEventHandler(OnMonitor);
+            this.devItf.onBeginMonitor += new MonitorEventHandler(OnBeginMonitor);
+            this.devItf.onEndMonitor += new MonitorEventHandler(OnEndMonitor);
 
             this.devItf.onMessage += new MessageEventHandler(OnMessage);
 
@@ -1263,25 +1270,18 @@ namespace velriBex
                             {
                                 // The image key is the device type plus C (open) or D (closed). A
                                 // type with no image in the row's list falls back to
-                                // IMAGES_DEFAULT_KEY. For such a type ImageKey then differs from
-                                // key on every refresh, so this block, and the event in it, runs
-                                // each time.
+                                // IMAGES_DEFAULT_KEY.
                                 String key = device.DeviceType + ((device.IsOpen) ? "C" : "D");
+                                if (!item.ImageList.Images.ContainsKey(key))
+                                {
+                                    key = resources.IMAGES_DEFAULT_KEY + ((device.IsOpen) ? "C" : "D");
+                                }
                                 if (item.ImageKey != key)
                                 {
-                                    if (item.ImageList.Images.ContainsKey(key))
-                                    {
-                                        item.ImageKey = key;
-                                    }
-                                    else
-                                    {
-                                        item.ImageKey = resources.IMAGES_DEFAULT_KEY + ((device.IsOpen) ? "C" : "D");
-                                    }
+                                    item.ImageKey = key;
 
-                                    // The event is raised before the port is recorded. If a
-                                    // subscriber throws, the empty catch below swallows it and the
-                                    // last connected or disconnected port is left as it was.
-                                    this.LaserConnectionChanged(device.IsOpen);
+                                    // The port is recorded before the event is raised, so a
+                                    // subscriber that throws does not keep it from being recorded.
                                     if (!device.IsOpen)
                                     {
                                         lastDisconnectedPort = device.PortName;
@@ -1289,6 +1289,10 @@ namespace velriBex
                                     else
                                     {
                                         lastConnectedPort = device.PortName;
+                                    }
+                                    if (this.LaserConnectionChanged != null)
+                                    {
+                                        this.LaserConnectionChanged(device.IsOpen);
                                     }
                                 }
 
@@ -1337,6 +1341,8 @@ namespace velriBex
                 this.devItf.onDiscover -= new DiscoverEventHandler(OnDiscover);
                 this.devItf.onIdentification -= new DiscoverEventHandler(OnIdentification);
                 this.devItf.onMonitor -= new MonitorEventHandler(OnMonitor);
+                this.devItf.onBeginMonitor -= new MonitorEventHandler(OnBeginMonitor);
+                this.devItf.onEndMonitor -= new MonitorEventHandler(OnEndMonitor);
                 this.devItf.onMessage -= new MessageEventHandler(OnMessage);
                 this.devItf.onData -= new DataEventHandler(OnData);
                 this.devItf.onKeyPressed -= new KeyPressedEventHandler(OnKeyPressed);
@@ -1698,12 +1704,10 @@ namespace velriBex
 
                     (config.Sections["baseSettings"] as BaseSection).Base["enable_protocol_data"].Value = Convert.ToString(this.cbProtocolData.Checked);
                     (config.Sections["deviceSettings"] as DeviceSection).PortNamesPreferred.Clear();
-                    // The preferred ports are written from devItf.PortNames, not from
-                    // lbPortNamesPreferred; with no devItf the stored list stays empty.
-                    if (this.devItf != null)
+                    // The preferred ports are written from lbPortNamesPreferred.
+                    foreach (PortName portName in this.lbPortNamesPreferred.Items)
                     {
-                        (config.Sections["deviceSettings"] as DeviceSection).PortNamesPreferred.Add(this.devItf.PortNames);
-
+                        (config.Sections["deviceSettings"] as DeviceSection).PortNamesPreferred.Add(new string[] { portName.Name });
                     }
 
                     // Brings the stored layouts in line with the combo box. Layouts missing from
@@ -2233,12 +2237,12 @@ namespace velriBex
         [ComVisible(true)]
         public void LaserReconnect()
         {
-            // Toggle flips the state, so if that port has been reopened since it disconnected,
-            // this call closes it. This needs devItf, which exists only after a search.
+            // Only a closed device is opened again. This needs devItf, which exists only after a
+            // search.
             if (!string.IsNullOrEmpty(this.lastDisconnectedPort))
             {
                 DeviceItem device = this.devItf.Device(this.lastDisconnectedPort);
-                if (device != null)
+                if (device != null && !device.IsOpen)
                 {
                     device.Toggle();
                 }
@@ -2260,10 +2264,10 @@ namespace velriBex
         [ComVisible(true)]
         public void getLaserInfo(string portName, out string deviceName, out string deviceType, out bool connected)
         {
-            // An unknown port reports an empty name and type with connected true.
+            // An unknown port reports an empty name and type with connected false.
             deviceType = "";
             deviceName = "";
-            connected = true;
+            connected = false;
 
             DeviceItem device = this.devItf.Device(portName);
             if (device != null)

@@ -32,7 +32,7 @@ namespace sytetoBTADevice
         /// <summary>
         /// Milliseconds between two connection checks.
         /// </summary>
-        public static int MonitorInterval = 3000;
+        const int MonitorInterval = 3000;
 
         internal StringResources resources;
         private List<DeviceItem> devices = new List<DeviceItem>();
