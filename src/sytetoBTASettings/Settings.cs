@@ -15,6 +15,17 @@ namespace sytetoBTASettings
         static Configuration config;
 
         /// <summary>
+        /// The program's file where it was loaded from, also when a host shadow-copies it.
+        /// </summary>
+        internal static string Program
+        {
+            get
+            {
+                return new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
+            }
+        }
+
+        /// <summary>
         /// The opened configuration, writable. It is opened again after each Save, so the sections
         /// then return what was written.
         /// </summary>
@@ -26,7 +37,7 @@ namespace sytetoBTASettings
                 {
                     if (config == null)
                     {
-                        config = ConfigurationManager.OpenExeConfiguration(Assembly.GetExecutingAssembly().Location);
+                        config = ConfigurationManager.OpenExeConfiguration(Program);
                     }
                     return config;
                 }
@@ -70,7 +81,7 @@ namespace sytetoBTASettings
             {
                 try
                 {
-                    configuration.Save(ConfigurationSaveMode.Modified);
+                    configuration.Save(ConfigurationSaveMode.Full);
                     return new string[] { "100", "" };
                 }
                 catch (Exception e)
@@ -146,8 +157,8 @@ namespace sytetoBTASettings
 
         static ILog Initialize()
         {
-            log4net.Config.XmlConfigurator.Configure(new FileInfo(Assembly.GetExecutingAssembly().Location + ".config"));
-            return LogManager.GetLogger(typeof(Logger));
+            log4net.Config.XmlConfigurator.Configure(new FileInfo(Settings.Program + ".config"));
+            return LogManager.GetLogger("velriBex");
         }
         public static ILog L
         {
