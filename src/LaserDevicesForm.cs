@@ -179,6 +179,8 @@ namespace velriBex
             }
             if (this._trayicon)
             {
+                // init runs this a second time; the icon the constructor made goes first.
+                ClearApplicationSettings();
                 this.ShowInTaskbar = false;
 
                 ContextMenu trayMenu = new ContextMenu();

@@ -37,6 +37,7 @@ def main():
 
     inputs = [master, sys.stdin.fileno()]
     pending = b""
+    keys = b""
     print("ready", path, flush=True)
     try:
         while True:
@@ -55,17 +56,20 @@ def main():
                         elif line:
                             send("ERR;" + line)
                     continue
-                text = sys.stdin.readline()
-                words = text.split() or [""]
-                if not text:
+                data = os.read(fd, 1024)
+                if not data:
                     inputs.remove(fd)
-                elif words[0] == "d":
-                    distance = float(words[1])
-                elif words[0] == "m":
-                    send("KEY;1")
-                    value()
-                elif words[0] == "k":
-                    send("KEY;%d" % int(words[1]))
+                keys += data
+                while b"\n" in keys:
+                    line, keys = keys.split(b"\n", 1)
+                    words = line.decode("ascii", "replace").split() or [""]
+                    if words[0] == "d":
+                        distance = float(words[1])
+                    elif words[0] == "m":
+                        send("KEY;1")
+                        value()
+                    elif words[0] == "k":
+                        send("KEY;%d" % int(words[1]))
     except KeyboardInterrupt:
         pass
     finally:

@@ -25,7 +25,11 @@ namespace ComHost
             this.AddButton("Laser", 10, delegate
             {
                 this.laser.LaserExecute(true);
-                // The window is closed: readings go to the focused input field again.
+                // The window is closed: readings go to the focused input field again. Mono leaves
+                // the owner disabled when a modal window is hidden instead of closed, and drops
+                // the hidden window's handle, which the laser events are marshalled through.
+                this.Enabled = true;
+                IntPtr handle = this.laser.Handle;
                 this.laser.Active = false;
                 this.input.Focus();
             });

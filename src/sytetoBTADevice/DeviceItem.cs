@@ -273,6 +273,13 @@ namespace sytetoBTADevice
                     }
                     return;
                 }
+                if (line.Length == 0)
+                {
+                    // Mono returns empty lines without waiting once the other end has hung up;
+                    // the monitor's next check then finds the device lost.
+                    Thread.Sleep(100);
+                    continue;
+                }
                 try
                 {
                     if (line.StartsWith("ID;"))

@@ -55,9 +55,40 @@ namespace sytetoBTASettings
     }
 
     /// <summary>
-    /// Layout is the layout whose key is Active.
+    /// Layouts, and Layout: the one whose key is Active.
     /// </summary>
-    public class SendKeySection : ConfigurationSection
+    public class LayoutSection<T> : ConfigurationSection where T : KeyElement, new()
+    {
+        [ConfigurationProperty("layouts")]
+        public ElementCollection<T> Layouts
+        {
+            get
+            {
+                return (ElementCollection<T>)base["layouts"];
+            }
+        }
+        [ConfigurationProperty("active")]
+        public string Active
+        {
+            get
+            {
+                return (string)base["active"];
+            }
+            set
+            {
+                base["active"] = value;
+            }
+        }
+        public T Layout
+        {
+            get
+            {
+                return this.Layouts[this.Active];
+            }
+        }
+    }
+
+    public class SendKeySection : LayoutSection<SendKeyLayout>
     {
         [ConfigurationProperty("descriptors")]
         public ElementCollection<SendKeyDescriptor> Descriptors
@@ -75,36 +106,9 @@ namespace sytetoBTASettings
                 return (ElementCollection<SendKeyButton>)base["buttons"];
             }
         }
-        [ConfigurationProperty("layouts")]
-        public ElementCollection<SendKeyLayout> Layouts
-        {
-            get
-            {
-                return (ElementCollection<SendKeyLayout>)base["layouts"];
-            }
-        }
-        [ConfigurationProperty("active")]
-        public string Active
-        {
-            get
-            {
-                return (string)base["active"];
-            }
-            set
-            {
-                base["active"] = value;
-            }
-        }
-        public SendKeyLayout Layout
-        {
-            get
-            {
-                return this.Layouts[this.Active];
-            }
-        }
     }
 
-    public class ProtocolSection : ConfigurationSection
+    public class ProtocolSection : LayoutSection<ProtocolLayout>
     {
         [ConfigurationProperty("descriptors")]
         public ProtocolDescriptorCollection Descriptors
@@ -112,33 +116,6 @@ namespace sytetoBTASettings
             get
             {
                 return (ProtocolDescriptorCollection)base["descriptors"];
-            }
-        }
-        [ConfigurationProperty("layouts")]
-        public ElementCollection<ProtocolLayout> Layouts
-        {
-            get
-            {
-                return (ElementCollection<ProtocolLayout>)base["layouts"];
-            }
-        }
-        [ConfigurationProperty("active")]
-        public string Active
-        {
-            get
-            {
-                return (string)base["active"];
-            }
-            set
-            {
-                base["active"] = value;
-            }
-        }
-        public ProtocolLayout Layout
-        {
-            get
-            {
-                return this.Layouts[this.Active];
             }
         }
     }
@@ -170,6 +147,29 @@ namespace sytetoBTASettings
             get
             {
                 return (string)base["name"];
+            }
+        }
+    }
+
+    /// <summary>
+    /// A keyed element with a description text.
+    /// </summary>
+    public class DescribedElement : KeyElement
+    {
+        public DescribedElement()
+        {
+        }
+        public DescribedElement(string key, string description)
+        {
+            this.Key = key;
+            this.Description.Text = description;
+        }
+        [ConfigurationProperty("description")]
+        public TextElement Description
+        {
+            get
+            {
+                return (TextElement)base["description"];
             }
         }
     }
@@ -304,23 +304,13 @@ namespace sytetoBTASettings
     {
     }
 
-    public class SendKeyLayout : KeyElement
+    public class SendKeyLayout : DescribedElement
     {
         public SendKeyLayout()
         {
         }
-        public SendKeyLayout(string key, string description)
+        public SendKeyLayout(string key, string description) : base(key, description)
         {
-            this.Key = key;
-            this.Description.Text = description;
-        }
-        [ConfigurationProperty("description")]
-        public TextElement Description
-        {
-            get
-            {
-                return (TextElement)base["description"];
-            }
         }
         [ConfigurationProperty("keys")]
         public ElementCollection<SendKeyKeyElement> Keys
@@ -375,23 +365,13 @@ namespace sytetoBTASettings
     {
     }
 
-    public class ProtocolLayout : KeyElement
+    public class ProtocolLayout : DescribedElement
     {
         public ProtocolLayout()
         {
         }
-        public ProtocolLayout(string key, string description)
+        public ProtocolLayout(string key, string description) : base(key, description)
         {
-            this.Key = key;
-            this.Description.Text = description;
-        }
-        [ConfigurationProperty("description")]
-        public TextElement Description
-        {
-            get
-            {
-                return (TextElement)base["description"];
-            }
         }
         [ConfigurationProperty("columns")]
         public ElementCollection<ProtocolColumnElement> Columns

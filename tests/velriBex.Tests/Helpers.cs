@@ -28,8 +28,7 @@ namespace velriBex.Tests
     }
 
     /// <summary>
-    /// One UI thread runs the forms of the tests; Ui marshals calls onto it. A test that ends its
-    /// message loop (Beenden) gets a new one on the next call.
+    /// One UI thread runs the forms of the tests; Ui marshals calls onto it.
     /// </summary>
     [Collection("Gui")]
     public class GuiTest
@@ -41,7 +40,7 @@ namespace velriBex.Tests
         {
             get
             {
-                if (thread == null || !thread.IsAlive)
+                if (thread == null)
                 {
                     ManualResetEvent ready = new ManualResetEvent(false);
                     thread = new Thread(delegate()

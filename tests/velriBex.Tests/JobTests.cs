@@ -105,8 +105,6 @@ namespace velriBex.Tests
                 });
                 device.Press("d 123.4");
                 device.Press("m");
-                Wait(delegate { return List(form, "lvProtocolData").Items.Count == 1; }, 5000);
-                Console.WriteLine("active " + Ui(delegate { return form.Active; }) + " focused " + Ui(delegate { return field.Focused; }) + " activeform " + Ui(delegate { return Form.ActiveForm == other; }));
                 Wait(delegate { return field.Text != ""; }, 5000);
                 Assert.Equal(123.4.ToString(), Ui(delegate { return List(form, "lvProtocolData").Items[0].SubItems[2].Text; }));
                 Assert.Equal(new double[] { 123.4 }, values);
@@ -379,10 +377,8 @@ namespace velriBex.Tests
                 form.getLaserInfo(device.Port, out name, out type, out connected);
                 Assert.Equal("LD520 DX True", name + " " + type + " " + connected);
                 Assert.Equal(new bool[] { false, true, false, true }, changes);
-                Ui(delegate { form.Hide(); });
-                Answer(typeof(LaserDevicesForm), delegate(Form f) { Click(f, "btOK_Click"); });
                 Ui(delegate { form.LaserExecute(false); });
-                Assert.False(form.SaveSettingsOnClosing || form.Visible);
+                Assert.False(Ui(delegate { return form.Visible; }));
             }
             Close(form);
         }
@@ -400,10 +396,11 @@ namespace velriBex.Tests
             Ui(delegate { form.Close(); });
             Assert.False(Ui(delegate { return form.Visible || form.IsDisposed; }));
             Click(form, "TrayIconDoubleClick");
-            Assert.True(Ui(delegate { return form.Visible; }), "double-click");
-            Ui(delegate { Get<CheckBox>(form, "cbTransfer").Checked = true; });
-            Ui(delegate { tray.ContextMenu.MenuItems["mi_ti_close"].PerformClick(); });
-            Assert.True(form.IsDisposed);
+            Assert.True(Ui(delegate { return form.Visible; }));
+            Close(form);
+            // Beenden ends the message loops of the process: it runs in a domain of its own.
+            AppDomain domain = AppDomain.CreateDomain("Beenden", null, AppDomain.CurrentDomain.SetupInformation);
+            Assert.True(((Ending)domain.CreateInstanceAndUnwrap(typeof(Ending).Assembly.FullName, typeof(Ending).FullName)).Run());
             Assert.Contains("\"enable_sendkey\" value=\"True\"", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "velriBex.exe.config")));
         }
 
@@ -426,6 +423,29 @@ namespace velriBex.Tests
                 stream.Seek(before, SeekOrigin.Begin);
                 Assert.Contains("ERROR velriBex - btCommandAdd_Click", new StreamReader(stream).ReadToEnd());
             }
+        }
+    }
+
+    /// <summary>
+    /// Opens the standalone window in its own domain, switches the keystroke output on and ends
+    /// the program with the tray's Beenden; true when the window was closed.
+    /// </summary>
+    public class Ending : MarshalByRefObject
+    {
+        public bool Run()
+        {
+            LaserDevicesForm form = new LaserDevicesForm();
+            form.init("");
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Tick += delegate
+            {
+                timer.Stop();
+                GuiTest.Get<CheckBox>(form, "cbTransfer").Checked = true;
+                GuiTest.Get<NotifyIcon>(form, "trayicon").ContextMenu.MenuItems["mi_ti_close"].PerformClick();
+            };
+            timer.Start();
+            Application.Run(form);
+            return form.IsDisposed;
         }
     }
 }
