@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace velriBex
@@ -17,6 +18,16 @@ namespace velriBex
             LaserDevicesForm form = new LaserDevicesForm();
             form.init((args.Length > 0) ? args[0] : "");
             Application.Run(form);
+            // Under Mono a finalizer of the shown tray menu waits for the ended message loop and
+            // keeps the process from ending; settings and log are written by now.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                log4net.LogManager.Shutdown();
+                _exit(0);
+            }
         }
+
+        [DllImport("libc")]
+        static extern void _exit(int status);
     }
 }
