@@ -140,6 +140,13 @@ namespace velriBex.Tests
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             File.Copy(Path.Combine(dir, "velriBex.Tests.dll.config"), Path.Combine(dir, "velriBex.exe.config"), true);
+            ForgetSettings();
+        }
+        /// <summary>
+        /// Drops the cached configuration, so the settings file is read again.
+        /// </summary>
+        public static void ForgetSettings()
+        {
             typeof(Settings).GetField("config", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
         public static LaserDevicesForm Open(string resourcesFile)
@@ -162,15 +169,22 @@ namespace velriBex.Tests
             });
         }
         /// <summary>
-        /// Searches the given favourite ports and waits for the search's end.
+        /// Makes ports the favourite ports that a search probes.
         /// </summary>
-        public static void Search(LaserDevicesForm form, params string[] ports)
+        public static void Favourites(params string[] ports)
         {
             Ui(delegate
             {
                 Settings.Device.PortNamesPreferred.Clear();
                 Settings.Device.PortNamesPreferred.Add(ports);
             });
+        }
+        /// <summary>
+        /// Searches the given favourite ports and waits for the search's end.
+        /// </summary>
+        public static void Search(LaserDevicesForm form, params string[] ports)
+        {
+            Favourites(ports);
             Click(form, "btSearch_Click");
             Wait(delegate { return !Get<bool>(form, "SearchingLaser"); }, 20000);
         }

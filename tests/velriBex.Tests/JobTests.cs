@@ -285,7 +285,7 @@ namespace velriBex.Tests
             Click(form, "btApplySettings_Click");
             Ui(delegate { Get<CheckBox>(form, "cbProtocolData").Checked = false; });
             Close(form);
-            typeof(Settings).GetField("config", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            ForgetSettings();
             form = Ui(delegate
             {
                 LaserDevicesForm f = new LaserDevicesForm();

@@ -158,11 +158,7 @@ namespace velriBex.Tests
             {
                 first.Signal("STOP");
                 second.Signal("STOP");
-                Ui(delegate
-                {
-                    Settings.Device.PortNamesPreferred.Clear();
-                    Settings.Device.PortNamesPreferred.Add(new string[] { first.Port, second.Port });
-                });
+                Favourites(first.Port, second.Port);
                 bool reported = false;
                 Answer(delegate(Form f) { reported = true; f.Close(); });
                 Click(form, "btSearch_Click");
