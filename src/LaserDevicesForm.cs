@@ -530,10 +530,12 @@ namespace velriBex
             }
             if (this.protocolDataItems != null)
             {
-                for (int cnt = 0; cnt < this.protocolDataItems.Count; cnt++)
+                for (int cnt = this.protocolDataItems.Count - 1; cnt >= 0; cnt--)
                 {
-                    // With insert false the stored entry is only redrawn, not added to
-                    // protocolDataItems again; the row limit still applies.
+                    // Index 0 holds the newest entry and each row goes to the top, so the
+                    // redraw walks from the oldest to the newest. With insert false the stored
+                    // entry is only redrawn, not added to protocolDataItems again; the row limit
+                    // still applies.
                     this.AddProtocolDataItem(this.protocolDataItems[cnt], false);
                 }
             }

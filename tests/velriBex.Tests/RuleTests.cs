@@ -130,6 +130,20 @@ namespace velriBex.Tests
                 ListView messages = List(form, "lvProtocolMessage");
                 return data.Items.Count + " " + data.Items[0].SubItems[2].Text + " " + data.Items[0].SubItems[1].Text + " " + messages.Items.Count + " " + messages.Items[0].SubItems[2].Text;
             }));
+            // Übernehmen redraws the stored readings: the same rows in the same order.
+            Func<string> values = delegate
+            {
+                List<string> texts = new List<string>();
+                foreach (ListViewItem item in List(form, "lvProtocolData").Items)
+                {
+                    texts.Add(item.SubItems[2].Text);
+                }
+                return string.Join(" ", texts.ToArray());
+            };
+            Assert.Equal("4 3 2", Ui(values));
+            Answer(delegate(Form f) { f.Close(); });
+            Click(form, "btApplySettings_Click");
+            Assert.Equal("4 3 2", Ui(values));
             Close(form);
         }
 
