@@ -161,8 +161,9 @@ namespace velriBex
         {
             this.resourcesFileName = resourcesFileName;
             InitializeLOG();
-            InitializeApplicationSettings();
+            // The user settings load the resources file, which the tray menu's texts come from.
             InitializeUserSettings();
+            InitializeApplicationSettings();
             InitializeGUI();
         }
         /// <summary>

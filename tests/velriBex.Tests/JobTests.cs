@@ -347,9 +347,11 @@ namespace velriBex.Tests
         public void Job16_ResourcesFileReplacesWindowAndDeviceTexts()
         {
             string file = Path.Combine(TempDir(), "strings.xml");
-            File.WriteAllText(file, "<SYTETO><Strings><String Key=\"SEARCH\" Value=\"Search\"/><String Key=\"DEVICE_CONNECTED\" Value=\"Connected\"/></Strings></SYTETO>");
+            File.WriteAllText(file, "<SYTETO><Strings><String Key=\"SEARCH\" Value=\"Search\"/><String Key=\"DEVICE_CONNECTED\" Value=\"Connected\"/><String Key=\"MI_EXIT\" Value=\"Quit\"/><String Key=\"TRAY_ICON_CAPTION\" Value=\"Laser\"/></Strings></SYTETO>");
             LaserDevicesForm form = Open(file);
             Assert.Equal("Search", Get<Button>(form, "btSearch").Text);
+            NotifyIcon tray = Get<NotifyIcon>(form, "trayicon");
+            Assert.Equal("Quit Laser", Ui(delegate { return tray.ContextMenu.MenuItems["mi_ti_close"].Text + " " + tray.Text; }));
             using (LaserDevice device = new LaserDevice(100))
             {
                 Connect(form, device);
