@@ -1667,7 +1667,7 @@ namespace velriBex
         private void btDownLayoutKey_Click(object sender, EventArgs e)
         {
             ListBox lb = this.lbLayout;
-            if (lb.SelectedIndex + 1 < lb.Items.Count)
+            if (lb.SelectedIndex >= 0 && lb.SelectedIndex + 1 < lb.Items.Count)
             {
                 object buffer = lb.Items[lb.SelectedIndex + 1];
                 lb.Items[lb.SelectedIndex + 1] = lb.Items[lb.SelectedIndex];
@@ -2214,7 +2214,7 @@ namespace velriBex
         private void btDownProtocolColumns_Click(object sender, EventArgs e)
         {
             ListBox lb = this.lbProtocolColumns;
-            if (lb.SelectedIndex + 1 < lb.Items.Count)
+            if (lb.SelectedIndex >= 0 && lb.SelectedIndex + 1 < lb.Items.Count)
             {
                 object buffer = lb.Items[lb.SelectedIndex + 1];
                 lb.Items[lb.SelectedIndex + 1] = lb.Items[lb.SelectedIndex];
@@ -2269,10 +2269,13 @@ namespace velriBex
         [ComVisible(true)]
         public void getLaserInfo(string portName, out string deviceName, out string deviceType, out bool connected)
         {
-            // An unknown port reports an empty name and type with connected false.
+            // An unknown port reports an empty name and type with connected false, as does any
+            // port before the first search, when there is no devItf yet.
             deviceType = "";
             deviceName = "";
             connected = false;
+            if (this.devItf == null)
+                return;
 
             DeviceItem device = this.devItf.Device(portName);
             if (device != null)
@@ -2285,6 +2288,9 @@ namespace velriBex
         [ComVisible(true)]
         public string[] getLaserPortNames()
         {
+            // Before the first search there is no devItf and no port.
+            if (this.devItf == null)
+                return new string[0];
             return this.devItf.PortNames;
         }
         bool SearchingLaser = false;

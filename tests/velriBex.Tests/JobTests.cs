@@ -365,7 +365,12 @@ namespace velriBex.Tests
         {
             LaserDevicesForm form = Open("");
             List<bool> changes = new List<bool>();
-            form.LaserConnectionChanged += delegate(bool connected) { changes.Add(connected); };
+            form.LaserConnectionChanged += delegate(bool isOpen) { changes.Add(isOpen); };
+            string name, type;
+            bool connected;
+            Assert.Empty(form.getLaserPortNames());
+            form.getLaserInfo("/tmp/velriBexTestMissing", out name, out type, out connected);
+            Assert.False(connected);
             using (LaserDevice device = new LaserDevice(100))
             {
                 Ui(delegate { form.AutoConnect = true; });
@@ -374,8 +379,6 @@ namespace velriBex.Tests
                 Assert.Equal(new string[] { device.Port }, form.getLaserPortNames());
                 Ui(delegate { form.LaserDisconnect(); });
                 Ui(delegate { form.LaserReconnect(); });
-                string name, type;
-                bool connected;
                 form.getLaserInfo(device.Port, out name, out type, out connected);
                 Assert.Equal("LD520 DX True", name + " " + type + " " + connected);
                 Assert.Equal(new bool[] { false, true, false, true }, changes);

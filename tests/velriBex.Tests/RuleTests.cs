@@ -109,6 +109,14 @@ namespace velriBex.Tests
                 }
                 return string.Join(" ", keys.ToArray());
             }));
+            Ui(delegate
+            {
+                layout.SelectedIndex = -1;
+                columns.SelectedIndex = -1;
+            });
+            Click(form, "btDownLayoutKey_Click");
+            Click(form, "btDownProtocolColumns_Click");
+            Assert.Equal("device_value device_time", Ui(delegate { return ((SendKeyKeyElement)layout.Items[0]).Value + " " + ((ProtocolColumnElement)columns.Items[0]).Value; }));
             Close(form);
         }
 
