@@ -389,7 +389,7 @@ namespace velriBex
 
         private void LoadSettingsSections()
         {
-            lock (LaserDevicesForm.loadSettingsSecctions_lock)
+            lock (LaserDevicesForm.loadSettingsSections_lock)
             {
                 baseSection = Settings.Base;
                 deviceSection = Settings.Device;
@@ -439,7 +439,7 @@ namespace velriBex
                     this.cbProtocolData.Checked = Convert.ToBoolean(baseSection.Base["enable_protocol_data"].Value);
                     // Setting SelectedIndex raises cbLVType_SelectedIndexChanged: 0 is Details, 1
                     // is LargeIcon.
-                    this.cbDevicesType.SelectedIndex = (Int16)Convert.ToInt16(baseSection.View["view_devicelist"].Value);
+                    this.cbDevicesType.SelectedIndex = Convert.ToInt16(baseSection.View["view_devicelist"].Value);
 
                     this.lbPortNamesPreferred.Items.Clear();
                     foreach (PortName portname in deviceSection.PortNamesPreferred)
@@ -517,16 +517,16 @@ namespace velriBex
         /// </summary>
         private void InitializeProtocolView()
         {
-            ProtocolLayout llayout = protocolSection.Layout;
-            ProtocolDescriptorCollection ddescriptors = protocolSection.Descriptors;
+            ProtocolLayout layout = protocolSection.Layout;
+            ProtocolDescriptorCollection descriptors = protocolSection.Descriptors;
 
             this.lvProtocolData.Items.Clear();
             this.lvProtocolData.Columns.Clear();
 
-            for (int cnt = 0; cnt < llayout.Columns.Count; cnt++)
+            for (int cnt = 0; cnt < layout.Columns.Count; cnt++)
             {
-                String cvalue = llayout.Columns[cnt].Value;
-                String cname = ddescriptors[cvalue].Name;
+                String cvalue = layout.Columns[cnt].Value;
+                String cname = descriptors[cvalue].Name;
                 this.lvProtocolData.Columns.Add(cvalue, cname);
             }
             if (this.protocolDataItems != null)
@@ -605,21 +605,14 @@ namespace velriBex
                             outStream.AutoFlush = true;
                             for (int cnt = 0; cnt < lv.Columns.Count; cnt++)
                             {
-                                outStream.Write("\t" + lv.Columns[cnt].Text.ToString());
+                                outStream.Write("\t" + lv.Columns[cnt].Text);
                             }
-                            int indx = 1;
-                            int row_cnt = 0;
-                            string line = "";
-                            for (row_cnt = 0; row_cnt < lv.Items.Count; row_cnt++)
+                            for (int row_cnt = 0; row_cnt < lv.Items.Count; row_cnt++)
                             {
-                                if (indx <= lv.Items.Count)
-                                {
-                                    indx++;
-                                }
-                                line = "\n";
+                                string line = "\n";
                                 for (int col_cnt = 0; col_cnt < lv.Columns.Count; col_cnt++)
                                 {
-                                    line = line + "\t" + "'" + lv.Items[row_cnt].SubItems[col_cnt].Text.ToString();
+                                    line = line + "\t" + "'" + lv.Items[row_cnt].SubItems[col_cnt].Text;
                                 }
                                 outStream.Write(line);
                             }
@@ -1253,18 +1246,15 @@ namespace velriBex
                             // text is updated.
                             if (!item.SubItems.ContainsKey("device_number"))
                             {
-                                ListViewItem.ListViewSubItem sub1 = item.SubItems.Add(device.DeviceNumber);
-                                sub1.Name = "device_number";
+                                item.SubItems.Add(device.DeviceNumber).Name = "device_number";
                             }
                             if (!item.SubItems.ContainsKey("device_type"))
                             {
-                                ListViewItem.ListViewSubItem sub2 = item.SubItems.Add(device.DeviceType);
-                                sub2.Name = "device_type";
+                                item.SubItems.Add(device.DeviceType).Name = "device_type";
                             }
                             if (!item.SubItems.ContainsKey("device_update_time"))
                             {
-                                ListViewItem.ListViewSubItem sub3 = item.SubItems.Add(device.Time);
-                                sub3.Name = "device_update_time";
+                                item.SubItems.Add(device.Time).Name = "device_update_time";
                             }
                             item.SubItems["device_number"].Text = device.DeviceNumber;
                             item.SubItems["device_type"].Text = device.DeviceType;
@@ -2017,7 +2007,7 @@ namespace velriBex
             if (this.devItf == null)
                 return;
 
-            ListViewItem lvitem = (e.Item);
+            ListViewItem lvitem = e.Item;
             if (lvitem.SubItems.ContainsKey("device_port"))
             {
                 DeviceItem device = this.devItf.Device(lvitem.SubItems["device_port"].Text);
@@ -2320,7 +2310,7 @@ namespace velriBex
             this.Close();
         }
         static string loadSystemSettings_lock = "LoadSystemSettings";
-        static string loadSettingsSecctions_lock = "LoadSettingsSections";
+        static string loadSettingsSections_lock = "LoadSettingsSections";
         static string loadSettings_lock = "LoadSettings";
         static string saveSettings_lock = "SaveSettings";
         static string deviceAdd_lock = "DeviceAdd";
