@@ -13,7 +13,7 @@ namespace velriBex.Tests
     public class JobTests : GuiTest
     {
         [Fact]
-        public void Job01_StartShowsTabsSettingsAndTrayIcon()
+        public void StartShowsTabsSettingsAndTrayIcon()
         {
             LaserDevicesForm form = Open("");
             TabControl tabs = Get<TabControl>(form, "tcMain");
@@ -33,7 +33,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job02_SearchListsTheDevicesThatAnswer()
+        public void SearchListsTheDevicesThatAnswer()
         {
             LaserDevicesForm form = Open("");
             using (LaserDevice device = new LaserDevice(100))
@@ -49,7 +49,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job03_OneDeviceFoundIsConnected()
+        public void OneDeviceFoundIsConnected()
         {
             LaserDevicesForm form = Open("");
             using (LaserDevice device = new LaserDevice(100))
@@ -64,7 +64,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job04_ConnectAndDisconnectTheSelectedDevice()
+        public void ConnectAndDisconnectTheSelectedDevice()
         {
             LaserDevicesForm form = Open("");
             using (LaserDevice device = new LaserDevice(100))
@@ -80,7 +80,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job05_ReadingIsLoggedRaisedAndTypedIntoTheFocusedField()
+        public void ReadingIsLoggedRaisedAndTypedIntoTheFocusedField()
         {
             LaserDevicesForm form = Open("");
             List<double> values = new List<double>();
@@ -115,7 +115,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job06_DeviceKeyIsRaised()
+        public void DeviceKeyIsRaised()
         {
             LaserDevicesForm form = Open("");
             string pressed = null;
@@ -131,7 +131,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job07_MessagesAreLoggedWithPortTextAndIcon()
+        public void MessagesAreLoggedWithPortTextAndIcon()
         {
             LaserDevicesForm form = Open("");
             using (LaserDevice device = new LaserDevice(100))
@@ -145,7 +145,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job08_MonitorChecksNoticesALostDeviceAndRestoresIt()
+        public void MonitorChecksNoticesALostDeviceAndRestoresIt()
         {
             LaserDevicesForm form = Open("");
             LaserDevice device = new LaserDevice(100);
@@ -164,7 +164,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job09_ProtocolIsSavedAndCleared()
+        public void ProtocolIsSavedAndCleared()
         {
             LaserDevicesForm form = Open("");
             using (LaserDevice device = new LaserDevice(100))
@@ -181,7 +181,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job10_FavouritePortsAreAddedAppendedDeletedAndApplied()
+        public void FavouritePortsAreAddedAppendedDeletedAndApplied()
         {
             LaserDevicesForm form = Open("");
             ListBox system = Get<ListBox>(form, "lbPortNamesSystem");
@@ -210,7 +210,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job11_KeystrokeLayoutsAndTheirElementsAreEdited()
+        public void KeystrokeLayoutsAndTheirElementsAreEdited()
         {
             LaserDevicesForm form = Open("");
             ComboBox layouts = Get<ComboBox>(form, "cbSendKeyLayout");
@@ -234,7 +234,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job12_ProtocolLayoutsColumnsAndDataLoggingAreSet()
+        public void ProtocolLayoutsColumnsAndDataLoggingAreSet()
         {
             LaserDevicesForm form = Open("");
             ComboBox layouts = Get<ComboBox>(form, "cbProtocolLayout");
@@ -273,7 +273,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job13_AppliedAndClosingSettingsLastAcrossRestarts()
+        public void AppliedAndClosingSettingsLastAcrossRestarts()
         {
             LaserDevicesForm form = Open("");
             Ui(delegate
@@ -299,7 +299,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job14_CommandsAreSentOnceAndInAnInterval()
+        public void CommandsAreSentOnceAndInAnInterval()
         {
             LaserDevicesForm form = Open("");
             ListBox commands = Get<ListBox>(form, "lbCommands");
@@ -329,7 +329,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job15_SettingsXmlHidesTabsAndLoadsDeviceImages()
+        public void SettingsXmlHidesTabsAndLoadsDeviceImages()
         {
             LaserDevicesForm form = Open("");
             string file = Path.Combine(TempDir(), "btaSettings.xml");
@@ -344,7 +344,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job16_ResourcesFileReplacesWindowAndDeviceTexts()
+        public void ResourcesFileReplacesWindowAndDeviceTexts()
         {
             string file = Path.Combine(TempDir(), "strings.xml");
             File.WriteAllText(file, "<SYTETO><Strings><String Key=\"SEARCH\" Value=\"Search\"/><String Key=\"DEVICE_CONNECTED\" Value=\"Connected\"/><String Key=\"MI_EXIT\" Value=\"Quit\"/><String Key=\"TRAY_ICON_CAPTION\" Value=\"Laser\"/></Strings></SYTETO>");
@@ -361,7 +361,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job17_ComSurfaceForHostPrograms()
+        public void ComSurfaceForHostPrograms()
         {
             LaserDevicesForm form = Open("");
             List<bool> changes = new List<bool>();
@@ -389,7 +389,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job18_TrayIconShowsHidesAndEnds()
+        public void TrayIconShowsHidesAndEnds()
         {
             LaserDevicesForm form = Open("");
             NotifyIcon tray = Get<NotifyIcon>(form, "trayicon");
@@ -410,7 +410,7 @@ namespace velriBex.Tests
         }
 
         [Fact]
-        public void Job19_ErrorsAreLoggedToAFile()
+        public void ErrorsAreLoggedToAFile()
         {
             string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "velriBex.log");
             long before = File.Exists(log) ? new FileInfo(log).Length : 0;
